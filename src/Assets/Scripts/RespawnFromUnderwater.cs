@@ -25,7 +25,7 @@ public class RespawnFromUnderwater : MonoBehaviour {
 		}
 	}
 
-	void RespawnAtNearestWP()
+	public void RespawnAtNearestWP()
 	{
 		int nearestIndex = 0;
 		float minDistSqr = 10000000;
