@@ -44,7 +44,7 @@ public static class Program
             Console.WriteLine("The game quit.");
     }
 
-    // What the screen shows: texts, pictures, the buttons that can be clicked, the radar and the vehicle.
+    // What the screen shows: texts, pictures, the buttons that can be clicked, the radar, the vehicle and the traffic.
     static void Show()
     {
         foreach (Text text in All<Text>())
@@ -63,6 +63,7 @@ public static class Program
         {
             Transform vehicle = mission.controlableVehicle.transform;
             Console.WriteLine("vehicle: " + vehicle.name + " at " + vehicle.position + " heading " + Math.Round(vehicle.eulerAngles.y) % 360);
+            Console.WriteLine("traffic: " + string.Join(" ", All<Car>().Select(c => c.transform.position)));
         }
     }
 
