@@ -141,12 +141,13 @@ public class JobTests : Play
     [Fact]
     public void DrivingToTheTargetWinsStarsMoneyAndTheNextLevel()
     {
+        PlayerPrefs.SetInt("money", 100);
         StartGame(0, 0);
         Hold("Vertical", 1, 10);
         Assert.True(Shown("WinPanel"));
         Assert.All(new[] { "WinStar0", "WinStar1", "WinStar2" }, s => Assert.Equal("starEarned", SpriteOf(s)));
         Assert.Equal("500", TextOf("WinReward"));
-        Assert.Equal(500, PlayerPrefs.GetInt("money"));
+        Assert.Equal(600, PlayerPrefs.GetInt("money"));
         Assert.Equal(3, PlayerPrefs.GetInt("levelStars_0_0"));
         Assert.Equal(0, PlayerPrefs.GetInt("levelStars_0_1"));
         Assert.Equal(0, Time.timeScale);
@@ -173,6 +174,7 @@ public class JobTests : Play
         Hold("Feed", 1, 3);
         PlayerLoop.Run(4.2f);
         Assert.True(log.activeSelf);
+        Assert.True(MissionManager.Instance.targetTrees[0].myTree.transform.parent == null);
         Hold("Feed", -1, 3);
         Hold("Boom", -1, 3);
         Hold("Stick", -1, 3);
@@ -246,15 +248,17 @@ public class JobTests : Play
             Assert.False(car.transform.GetChild(0).gameObject.activeSelf);
         }
         PlayerLoop.Run(2);
-        Vector3 brakeZone = GameObject.Find("BrakeZone").transform.position;
         foreach (Car car in cars)
         {
-            Transform next = start[car].GetComponent<WP>().next_wps[0];
-            Assert.Same(next, car.current_wp);
-            float driven = (start[car].position - car.transform.position).magnitude;
-            Assert.Equal(car.inBrakeZone, (car.transform.position - brakeZone).magnitude < 16);
-            Assert.InRange(driven, 5, 17);
+            Assert.Same(start[car].GetComponent<WP>().next_wps[0], car.current_wp);
+            Assert.InRange((start[car].position - car.transform.position).magnitude, 5, 17);
         }
+        cars[0].transform.position = GameObject.Find("BrakeZone").transform.position;
+        PlayerLoop.Frame();
+        Vector3 before = cars[0].transform.position;
+        PlayerLoop.Run(1);
+        Assert.True(cars[0].inBrakeZone);
+        Assert.Equal(3, (cars[0].transform.position - before).magnitude, 1);
     }
 
     [Fact]
