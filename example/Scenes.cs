@@ -19,15 +19,10 @@ public static class Scenes
     public static bool Click(string name)
     {
         Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
-        for (int i = button ? button.transform.childCount - 1 : -1; i >= 0; i--)
-        {
-            Button cover = button.transform.GetChild(i).GetComponent<Button>();
-            if (cover && cover.gameObject.activeInHierarchy)
-            {
-                button = cover;
-                i = button.transform.childCount;
-            }
-        }
+        Button cover = button ? Enumerable.Range(0, button.transform.childCount).Select(i => button.transform.GetChild(i).GetComponent<Button>())
+            .LastOrDefault(c => c && c.gameObject.activeInHierarchy) : null;
+        if (cover)
+            button = cover;
         if (!button || !button.interactable)
             return false;
         button.onClick.Invoke();
