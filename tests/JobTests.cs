@@ -158,6 +158,8 @@ public class JobTests : Play
     {
         StartGame(0, 2);
         GameObject log = MissionManager.Instance.targetTrees[0].myLog;
+        // a brake zone that the harvester leaves inside the tree's parking area keeps the tree to park at
+        GameObject.Find("BrakeZone").transform.position = new Vector3(0, 50, 103);
         Hold("Vertical", 1, 2);
         Click("Park");
         PlayerLoop.Run(6);

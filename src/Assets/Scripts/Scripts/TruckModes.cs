@@ -378,7 +378,7 @@ public class TruckModes : MonoBehaviour
     }
     void OnTriggerExit (Collider other)
 	{
-        if (state == State.driving)
+        if (state == State.driving && other.CompareTag("GoodPosition"))
         {
             currentCar = null;
         }
