@@ -25,7 +25,7 @@ public class Vehicle
 
 public class MenuManager : MonoBehaviour
 {
-    private const float MAX_UPGRADE = 8;
+    private const int MAX_UPGRADE = 8;
 
     private static MenuManager _instance;  // Static instance of MenuManager, which allows it to be accessed by any other script.
 
@@ -249,10 +249,10 @@ public class MenuManager : MonoBehaviour
         UpgradeLevels[2] = (int)PlayerPrefs.GetFloat("vehicle_" + CurrentVehicle + "_upgrade_2", Vehicles[CurrentVehicle].Turning);
         UpgradeLevels[3] = (int)PlayerPrefs.GetFloat("vehicle_" + CurrentVehicle + "_upgrade_3", Vehicles[CurrentVehicle].TurboCapacity);
         
-        UpgradeLevelsPossible[0] = 8;
-        UpgradeLevelsPossible[1] = 8;
-        UpgradeLevelsPossible[2] = 8;
-        UpgradeLevelsPossible[3] = 8;
+        UpgradeLevelsPossible[0] = MAX_UPGRADE;
+        UpgradeLevelsPossible[1] = MAX_UPGRADE;
+        UpgradeLevelsPossible[2] = MAX_UPGRADE;
+        UpgradeLevelsPossible[3] = MAX_UPGRADE;
         
         vehicleOpen = PlayerPrefs.HasKey("vehicle_open_" + CurrentVehicle);
         if (vehicleOpen)
@@ -292,9 +292,9 @@ public class MenuManager : MonoBehaviour
 
         for (int i = 0; i < UpgradeLevels.Length; i++)
         {
-            UpgradeBars[i].fillAmount = UpgradeLevels[i] / 8f;
+            UpgradeBars[i].fillAmount = (float)UpgradeLevels[i] / MAX_UPGRADE;
 
-            if (UpgradeLevels[i] < 8)
+            if (UpgradeLevels[i] < MAX_UPGRADE)
             {
                 UpgradeCostsTexts[i].text = UpgradeCosts[UpgradeLevels[i]].ToString();
             }
