@@ -42,7 +42,7 @@ public class Mission : MonoBehaviour
                 tasks.Insert(i, Task.grabTree);
                 tasks.Insert(i, Task.parking);
                 tasks.Insert(i, Task.driveTractor);
-                for(int yo = 0; yo < 5; yo++)
+                for(int j = 0; j < 5; j++)
                     taskObjects.Insert(i, taskObjects[i]);
             }
         }
