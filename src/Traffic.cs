@@ -83,7 +83,7 @@ public class Traffic : MonoBehaviour {
                 && (Vector3.Dot((wp[randomInt].transform.position - CamTrans.position).normalized, CamTrans.forward) < 0.7f)
                 )
             {
-                NPC = Instantiate(CriminalPrefab[Random.Range(0, CriminalPrefab.Length)], wp[randomInt].transform.position, Quaternion.identity) as GameObject;
+                NPC = Instantiate(CriminalPrefab[Random.Range(0, CriminalPrefab.Length)], wp[randomInt].transform.position, Quaternion.identity);
                 NPC.GetComponent<Car>().current_wp = wp[randomInt].transform;
                 NPC.GetComponent<Car>().botType = Car.BotType.Civil;
                 NPC.name = "CarBotCivil";

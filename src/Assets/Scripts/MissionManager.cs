@@ -168,7 +168,7 @@ public class MissionManager : MonoBehaviour
             default:
                 break;
         }
-        timeAtTheBeginning -= 10*(float)locationIndex;
+        timeAtTheBeginning -= 10*locationIndex;
         timeLeft = timeAtTheBeginning;
 
         tractor.transform.position = tractorStartPosition.position;
