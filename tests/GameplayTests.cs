@@ -48,7 +48,7 @@ public abstract class Play
     protected static Transform Vehicle => MissionManager.Instance.controlableVehicle.transform;
 }
 
-public class JobTests : Play
+public class GameplayTests : Play
 {
     [Fact]
     public void FirstStartOpensBothVehiclesAndTheFirstLevelsAndShowsTheGarage()
